@@ -40,7 +40,15 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis
         {
             base.TpuActivate();
             // The list is rebuilt on every activation, so items do not pile up across repeated
-            // visits.
+            // visits. The old items are disconnected first, so they no longer follow their tasks.
+            foreach (ITpuPropertyItem item in ctrlState.Items)
+            {
+                var io = item as ItemBase;
+                if (io != null)
+                {
+                    io.Disconnect();
+                }
+            }
             ctrlState.Items.Clear();
             ctrlState.Items.Add(new StatusItems.Robot(ctrlState, this.Controller));
 

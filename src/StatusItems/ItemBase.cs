@@ -9,28 +9,6 @@ using DRAVEVIO.Robotics.Paint.TPU;
 namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis.StatusItems
 {
   /// <summary>
-  /// Contains diagnosis item state
-  /// </summary>
-  public enum ItemStatus
-  {
-    /// <summary>
-    /// Status is correct, need no attention
-    /// </summary>
-    Ok,
-
-    /// <summary>
-    /// Status is something wrong, but it can be normal; 
-    /// needs user attention.
-    /// </summary>
-    Warning,
-
-    /// <summary>
-    /// Status is wrong, cannot be avoided
-    /// </summary>
-    Error
-  }
-
-  /// <summary>
   /// Base class of the tree tree items of type StatusItem
   /// </summary>
   public abstract class ItemBase : ITpuPropertyItem

@@ -8,8 +8,20 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis.StatusItems
     /// </summary>
     public enum ItemStatus : short
     {
+        /// <summary>
+        /// Status is wrong, cannot be avoided
+        /// </summary>
         Error               = 0x0001,
+
+        /// <summary>
+        /// Status is something wrong, but it can be normal; 
+        /// needs user attention.
+        /// </summary>
         Warning             = 0x0002,
+
+        /// <summary>
+        /// Status is correct, need no attention
+        /// </summary>
         Ok                  = 0x0003,
     }
 }

@@ -81,8 +81,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis.StatusItems
             break;
         }
 
-        // Takes the lesser of the two, since the enum runs Ok < Warning < Error; the subtree
-        // status can lower this rating but never raise it.
+        // Takes the lesser of the two, which is the worse one, since the enum runs
+        // Error < Warning < Ok; the subtree status can lower this rating but never raise it.
         ItemStatus currentItemState = base.Status;
         if (robotStatus > currentItemState)
           robotStatus = currentItemState;
