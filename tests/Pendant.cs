@@ -54,15 +54,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
             return (name == null ? Screen.Controls.OfType<T>() : Screen.Controls.Find(name, true).OfType<T>()).First();
         }
 
-        public string Message
+        public TpuMessageLine MessageLine
         {
-            get { return Form.Controls.OfType<TpuMessageLine>().First().Text; }
-            set { Form.Controls.OfType<TpuMessageLine>().First().Text = value; }
-        }
-
-        public enumIndicatorType Indicator
-        {
-            get { return Form.Controls.OfType<TpuMessageLine>().First().Indicator; }
+            get { return Form.Controls.OfType<TpuMessageLine>().First(); }
         }
 
         public void Press(string id)

@@ -21,14 +21,14 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
                 string archive = pendant.Temp + "/Diag" + DateTime.Now.ToString("yyyyMMdd");
                 foreach (string name in new[] { archive + ".tar", archive + "_1.tar" })
                 {
-                    pendant.Message = "";
+                    pendant.MessageLine.Text = "";
                     pendant.Press("SaveDiagnostics");
                     TpuPopupAlphaPad pad = pendant.Find<TpuPopupAlphaPad>();
                     Assert.Equal("Path", pad.Text);
                     Assert.Equal(pendant.Temp, pad.Value);
                     pendant.Close("Ok");
-                    Pendant.WaitFor(() => pendant.Message == "System diagnostics finished");
-                    Assert.Equal(enumIndicatorType.Ok, pendant.Indicator);
+                    Pendant.WaitFor(() => pendant.MessageLine.Text == "System diagnostics finished");
+                    Assert.Equal(enumIndicatorType.Ok, pendant.MessageLine.Indicator);
                     Assert.Contains("Task A Running", File.ReadAllText(name));
                 }
             }
@@ -48,7 +48,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
                 Thread.Sleep(500);
                 Application.DoEvents();
                 Assert.Empty(Directory.GetFiles(pendant.Temp));
-                Assert.Equal("", pendant.Message);
+                Assert.Equal("", pendant.MessageLine.Text);
             }
         }
 
@@ -70,8 +70,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
                 Assert.Equal(pad.Value, folder.Text);
 
                 pendant.Press("Save");
-                Pendant.WaitFor(() => pendant.Indicator == enumIndicatorType.Ok);
-                Assert.Equal("System diagnostics finished", pendant.Message);
+                Pendant.WaitFor(() => pendant.MessageLine.Indicator == enumIndicatorType.Ok);
+                Assert.Equal("System diagnostics finished", pendant.MessageLine.Text);
                 Assert.True(File.Exists(Path.Combine(pendant.Folder, "new", "SysDiagnosticsData.tar")));
             }
         }
@@ -86,8 +86,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
                 pendant.Find<TpuPopupAlphaPad>().Value = "";
                 pendant.Close("Ok");
                 pendant.Press("Save");
-                Pendant.WaitFor(() => pendant.Indicator == enumIndicatorType.Stop);
-                Assert.Equal("System diagnostics failed", pendant.Message);
+                Pendant.WaitFor(() => pendant.MessageLine.Indicator == enumIndicatorType.Stop);
+                Assert.Equal("System diagnostics failed", pendant.MessageLine.Text);
             }
         }
     }
