@@ -124,6 +124,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis
       rcCircle.Width = rcChartItem.Width - rcChartItem.Height;
 
       graphics.FillRectangle(backBrush, rcCircle);
+      backBrush.Dispose();
 
       // Outlines only the top and bottom, so the outlined half-circles at each end close the
       // shape.

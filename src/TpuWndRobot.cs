@@ -67,8 +67,10 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis
             base.TpuDeactivate();
             if (m_threadUpdateStatus != null)
             {
-                // Abort is used because Check loops forever and has no exit condition of its own.
+                // Abort is used because Check loops forever and has no exit condition of its own;
+                // Join waits until it has stopped enumerating the items.
                 m_threadUpdateStatus.Abort();
+                m_threadUpdateStatus.Join();
                 m_threadUpdateStatus = null;
             }
         }
@@ -177,7 +179,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis
         #region ThreadFunctions
         /// <summary>
         /// Runs on the update thread and ends only through Abort. It enumerates ctrlState.Items
-        /// without a lock while TpuActivate may clear and refill that collection.
+        /// without a lock; TpuDeactivate waits for it to end before TpuActivate can refill them.
         /// </summary>
         private void Check()
         {

@@ -33,8 +33,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis
         private TpuLabel lblInformation;
         private TpuPictureBox pbImage;
         /// <summary>
-        /// Static, so every instance shares it and each constructor replaces the list that the
-        /// other instances use.
+        /// Static, so every instance shares it; the first constructor fills it.
         /// </summary>
         private static System.Windows.Forms.ImageList _imageList;
         #endregion
@@ -42,7 +41,10 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis
         public TpuWndSaveDiag() 
         {
             InitializeComponent();
-            FillImageLists();
+            if (_imageList == null)
+            {
+                FillImageLists();
+            }
         }
         #endregion
         #region OnInitializeComponents

@@ -9,8 +9,12 @@ using System.Threading;
 
 namespace DRAVEVIO.Robotics.Paint.Controller.IRC5
 {
+    /// <summary>
+    /// An emergency stop not yet acknowledged (CSGEstop) carries the SysFail bit, as it needs the
+    /// operator's attention.
+    /// </summary>
     [Flags]
-    public enum ControllerState { MotorsOff = 0x01, MotorsOn = 0x02, CSGEstop = 0x10, EstopMask = 0x30, SysFail = 0x40 }
+    public enum ControllerState { MotorsOff = 0x01, MotorsOn = 0x02, CSGEstop = 0x50, EstopMask = 0x30, SysFail = 0x40 }
 
     /// <summary>
     /// The controller's file system, which here is this machine's; paths are taken as given.

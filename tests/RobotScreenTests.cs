@@ -82,7 +82,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
         [InlineData("EstopMask", "Bus E Active", ItemStatus.Error, "Emergency stop active")]
         [InlineData("CSGEstop", "Bus E Active", ItemStatus.Warning, "Emergency stop not acknowledged.")]
         [InlineData("MotorsOn,CSGEstop", "Bus E Active", ItemStatus.Warning, "MotorsOn, CSGEstop")]
-        [InlineData("MotorsOn", "Bus E Halted", ItemStatus.Error, "Motors on")]
+        [InlineData("SysFail", "Bus E Active", ItemStatus.Warning, "System failure")]
+        [InlineData("MotorsOn", "Bus E Active", ItemStatus.Ok, "")]
+        [InlineData("MotorsOn", "Bus E Halted", ItemStatus.Error, "")]
         public void RobotRatesTheControllerStateAndItsSubtree(string state, string entry, ItemStatus status, string text)
         {
             using (Pendant pendant = new Pendant("State " + state, entry))

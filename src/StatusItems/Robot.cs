@@ -55,11 +55,11 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis.StatusItems
         else if ((controllerState & DRAVEVIO.Robotics.Paint.Controller.IRC5.ControllerState.SysFail)
             == DRAVEVIO.Robotics.Paint.Controller.IRC5.ControllerState.SysFail)
         {
-          robotStatus = ItemStatus.Ok;
+          robotStatus = ItemStatus.Warning;
         }
         else
         {
-          robotStatus = ItemStatus.Warning;
+          robotStatus = ItemStatus.Ok;
         }
 
         switch (robotStatus)
