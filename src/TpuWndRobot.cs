@@ -31,7 +31,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis
             InitializeComponent();
         }
         #endregion
-        #region Protected Methodss
+        #region Protected Methods
         #region TpuActivated
         /// <summary>
         /// Event notification that the window has been activated.
@@ -43,10 +43,10 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis
             // visits. The old items are disconnected first, so they no longer follow their tasks.
             foreach (ITpuPropertyItem item in ctrlState.Items)
             {
-                var io = item as ItemBase;
-                if (io != null)
+                var itemBase = item as ItemBase;
+                if (itemBase != null)
                 {
-                    io.Disconnect();
+                    itemBase.Disconnect();
                 }
             }
             ctrlState.Items.Clear();
@@ -142,25 +142,24 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis
             }
             TpuShowMessage(GetString("CreatingSystemDiagnostics"));
             int number = 1;
-            string fileName = String.Empty;
+            string suffix = String.Empty;
             if (!path.EndsWith("/"))
             {
                 path += "/";
             }
-            // Despite the variable name, this is the file name stem placed directly in the chosen
-            // path and not a subfolder.
-            string folder = "Diag" + DateTime.Now.ToString("yyyyMMdd");
-            path += folder;
+            // The file name stem, placed directly in the chosen path.
+            string baseName = "Diag" + DateTime.Now.ToString("yyyyMMdd");
+            path += baseName;
             // Counting starts at 1, so the first retry after the bare name is "_1".
             while (Controller.FileServices.FileExists(
-                        path + fileName + ".tar"))
+                        path + suffix + ".tar"))
             {
-                fileName = "_" + number++.ToString();
+                suffix = "_" + number++.ToString();
             }
-            if (Controller.SaveSystemDiagnostics(path + fileName + ".tar"))
+            if (Controller.SaveSystemDiagnostics(path + suffix + ".tar"))
             {
                 TpuShowMessage(string.Format(GetString("SavingSystemDiagnostics"),
-                    path + fileName + ".tar"));
+                    path + suffix + ".tar"));
 
                 // Polls every 250 ms with no timeout, the same as on the save screen.
                 while (!Controller.GetDiagnosticsInfoStatusFinished())
@@ -187,10 +186,10 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis
             {
                 foreach (ITpuPropertyItem item in ctrlState.Items)
                 {
-                    var io = item as ItemBase;
-                    if (io != null)
+                    var itemBase = item as ItemBase;
+                    if (itemBase != null)
                     {
-                        io.CheckState();
+                        itemBase.CheckState();
                     }
                 }
                 ctrlState.TpuInvalidate();
