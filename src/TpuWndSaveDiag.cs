@@ -58,11 +58,11 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis
             {
                 _imageList = new System.Windows.Forms.ImageList();
                 _imageList.ImageSize = new System.Drawing.Size(64, 64);
-                _imageList.Images.Add(new Bitmap(DRAVEVIO.Robotics.Paint.TPU.TpuControlBase.ResourceFolder + @"MedicalBag64.gif"));
+                _imageList.Images.Add(new Bitmap(TpuControlBase.ResourceFolder + @"MedicalBag64.gif"));
             }
             catch (Exception exception)
             {
-                DRAVEVIO.Robotics.Paint.Logging.Log.Exception( exception);
+                Log.Exception(exception);
             }
         }
 
@@ -179,7 +179,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis
             TpuShowPopup(popup);
         }
 
-        private void padEditPath_OnEnter(TpuPadEdit sender)
+        private void padEditFolder_OnEnter(TpuPadEdit sender)
         {
             TpuPopupAlphaPad popup = TpuPopupAlphaPad.Instance;
             popup.Text = lblFolder.Text;
@@ -306,7 +306,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis
             padEditFolder.Size = new System.Drawing.Size(226, 20);
             padEditFolder.TabIndex = 5;
             padEditFolder.Transparent = false;
-            padEditFolder.OnEnter += new Handler<TpuPadEdit>(padEditPath_OnEnter);
+            padEditFolder.OnEnter += new Handler<TpuPadEdit>(padEditFolder_OnEnter);
             // 
             // lblInformation
             // 
