@@ -106,7 +106,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis
     {
       // A circle as wide as the bar is tall forms each rounded end; with the 16-pixel height that
       // is a 16x16 circle.
-      System.Drawing.Rectangle rcCircle = rcChartItem;
+      D.Rectangle rcCircle = rcChartItem;
       rcCircle.Width = rcCircle.Height;
 
       D.Brush backBrush = new D.SolidBrush(chartItem.BackColor);

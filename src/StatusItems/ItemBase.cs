@@ -9,7 +9,7 @@ using DRAVEVIO.Robotics.Paint.TPU;
 namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis.StatusItems
 {
   /// <summary>
-  /// Base class of the tree tree items of type StatusItem
+  /// Base class of the tree items of type StatusItem
   /// </summary>
   public abstract class ItemBase : ITpuPropertyItem
   {

@@ -51,7 +51,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Robot.Diagnosis.StatusItems
         return ItemStatus.Ok;
       // Relies on the enum's numeric order: values at or above Ready give Warning and values below
       // it give Error.
-      if ((int)m_State >= (int)Controller.IRC5.Rapid.ExecutionState.Ready)
+      if (m_State >= Controller.IRC5.Rapid.ExecutionState.Ready)
       {
         return ItemStatus.Warning;
       }
